@@ -1,5 +1,3 @@
-using Utils.GraphStructures.Extractors;
-using Utils.MergeHelpers;
 using System.Collections;
 using Utils.GraphStructures;
 

@@ -2,6 +2,8 @@ using System;
 using System.Drawing;
 namespace Utils.FastGraphs
 {
+	public delegate void MatrixWalkerDelegate( int x,int y );
+
 	/// <summary>
 	/// Represents traversing logics of every cell of a matrix.
 	/// </summary>

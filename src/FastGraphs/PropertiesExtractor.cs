@@ -1,5 +1,3 @@
-using Utils.GraphStructures.Extractors;
-using Utils.MergeHelpers;
 using Utils.GraphStructures;
 
 namespace Utils.FastGraphs

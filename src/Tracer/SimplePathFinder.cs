@@ -99,7 +99,7 @@ namespace Utils.Tracer
             //vecP1 may equal vecP2
             Point ol, or, tl, tr;
 
-            if (current.LayoutType == BorderInfo.BorderLayoutType.Horizontal)
+            if (current.LayoutType == LayoutType.Horizontal)
             {
                 ol = new Point(p1.X, p1.Y - 1);
                 or = new Point(p2.X, p2.Y - 1);

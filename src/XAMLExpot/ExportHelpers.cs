@@ -8,7 +8,6 @@ using System.Drawing;
 using System.IO;
 using Utils.Tracer;
 using System.Globalization;
-using Utils.CanvasSupport;
 using System.Collections;
 using System.Drawing.Drawing2D;
 
