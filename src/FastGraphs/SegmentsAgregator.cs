@@ -108,8 +108,7 @@ namespace Utils.FastGraphs
 				(first.AvgColor.G + second.AvgColor.G) >> 1,
 				(first.AvgColor.B + second.AvgColor.B) >> 1);
 			fResult.Rect = Rectangle.Union(first.Rect, second.Rect);
-			fResult.TraceInfo = new InputTraceInfo(fResult.Rect, first.TraceInfo,
-				second.TraceInfo);
+			fResult.TraceInfo = new InputTraceInfo(siResult, fResult.Rect, points);
 			return fResult;
 		}
 

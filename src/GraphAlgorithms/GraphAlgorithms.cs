@@ -905,8 +905,8 @@ namespace Utils.GraphAlgorithms
                 foreach (Vertex ve in conture)
                 {
                     border = new BorderElement();
-                    border.Color = ee.color;
-                            border.Point = ee.Point;
+                    border.Color = ve.color;
+                            border.Point = ve.Point;
                             border.NeightbourID = string.Empty;
                     r.BorderElements.Add(border);
                 }

@@ -98,5 +98,18 @@ namespace Utils.Tests
 			Assert.Empty(ip.AgregateGraph);
 			Assert.Empty(ip.Segments);
 		}
+
+		[Fact]
+		public void Extract_MergedSegmentTracesBothHalves()
+		{
+			Bitmap bmp = Pictures.Shapes(40, 25, 6,
+				(new Rectangle(5, 5, 15, 15), Color.FromArgb(220, 30, 30)),
+				(new Rectangle(20, 5, 15, 15), Color.FromArgb(240, 140, 30)));
+			ImageProperties ip = new PropertiesExtractor().Extract(bmp, null);
+
+			SegmentProterties both = ip.Segments.Cast<SegmentProterties>()
+				.Single(s => s.Rect == new Rectangle(5, 5, 30, 15));
+			Assert.Equal(90, both.Path.Count);
+		}
 	}
 }
