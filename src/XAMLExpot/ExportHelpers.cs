@@ -69,8 +69,8 @@ namespace XAMLExpot
 		/// <returns></returns>
         protected override bool CanVisit(TreeNode node)
 		{
-			// Only expanded children are descended into.
-			return node.IsExpanded;
+			// Children of an expanded node are visited; a collapsed child stands for its subtree.
+			return node.Parent.IsExpanded;
 		}
 
 		/// <summary>
