@@ -40,8 +40,8 @@ namespace Utils.FourierTransform
 			// This is a direct double sum: each of the P x Q outputs visits all M x N inputs. For
 			// 64 x 64 in and out that is 64^4, about 16.8 million terms. The last index is 0 for
 			// the real part and 1 for the imaginary part.
-			double stepX = (Math.PI * 2) / (dirrection > 0 ? N : P);
-			double stepY = (Math.PI * 2) / (dirrection > 0 ? M : Q);
+			double stepX = (Math.PI * 2) / (dirrection > 0 ? N : Q);
+			double stepY = (Math.PI * 2) / (dirrection > 0 ? M : P);
 			double k1, k2, k3;
 			double MN = M * N;
 
