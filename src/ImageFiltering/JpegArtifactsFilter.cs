@@ -235,8 +235,8 @@ namespace ImageFiltering
 
             // Both centre coordinates come from nx, and the loops give y the nx range and x the ny
             // range, so the image needs to be square.
-            var cx = nx / 2 + 1;
-            var cy = nx / 2 + 1;
+            var cx = nx / 2;
+            var cy = nx / 2;
             for (int y = 0; y < nx; y++)
             {
                 for (int x = 0; x < ny; x++)

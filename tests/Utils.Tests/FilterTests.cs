@@ -44,10 +44,9 @@ namespace Utils.Tests
 		public void Filter_WeighsTheSpectrumAndGivesGrey()
 		{
 			Bitmap result = JpegArtifactsFilter.Filter(Flat(16, Color.FromArgb(100, 0, 0)));
-			// The filter's centre is (9, 9), one cell off the zero frequency at (8, 8):
-			// 100 / (1 + √2 / (2 - 9)) = 125.3.
+			// The zero frequency at the centre (8, 8) has weight 1 and passes unchanged.
 			Assert.All(Enumerable.Range(0, 256), i =>
-				Assert.Equal(Color.FromArgb(125, 125, 125), result.GetPixel(i % 16, i / 16)));
+				Assert.Equal(Color.FromArgb(100, 100, 100), result.GetPixel(i % 16, i / 16)));
 		}
 
 		[Fact]
