@@ -44,7 +44,7 @@ namespace Utils.FastGraphs
 			int inc = (maxVal - minVal) / countCore;
 			int gradient = newValue - minVal;
 			if (gradient <= 0)
-				gradient = countCore - 1;
+				gradient = 0;
 			int p = gradient / inc;
 			if (p > countCore - 1)
 				p = countCore - 1;

@@ -126,12 +126,17 @@ namespace ImageFiltering
         }
 
         /// <summary>
-        /// Separable-looking kernel that uses only the larger of x and y. It returns zero on either
-        /// axis, so the mask's centre row and column are zero.
+        /// Separable-looking kernel that uses only the larger of x and y. It is 1 at the centre, the
+        /// limit of sin(x)/x, and zero elsewhere on either axis.
         /// </summary>
         private static double LancZos(double x, double y)
         {
             // сама функция - колебательная, имеет отрицательные значения
+
+            if (x == 0.0 && y == 0)
+            {
+                return 1;
+            }
 
             if (x == 0.0 || y == 0)
             {
@@ -151,6 +156,7 @@ namespace ImageFiltering
         public static Bitmap FilterLancZos(Bitmap source)
         {
             double[,] masks = new double[5, 5];
+            double masksSum = 0;
             int x, y;
             // заполнение маски
             for (x = -2; x < 3; x++)
@@ -160,6 +166,7 @@ namespace ImageFiltering
                     // For x = y = 1 the weight is 2·sin(π)·sin(π/2)/π², which is close to zero.
                     // For x = 1 and y = 2, sin(2π) also gives about zero.
                     masks[x + 2, y + 2] = LancZos(x, y);
+                    masksSum += masks[x + 2, y + 2];
                 }
             }
 
@@ -185,8 +192,7 @@ namespace ImageFiltering
                             newB += NewBx;
                         }
                     }
-                    // Divides by the mask's cell count, not by the sum of its weights.
-                    newB /= 25;
+                    newB /= masksSum;
 
                     if (newB < 0)
                     {

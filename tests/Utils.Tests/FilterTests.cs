@@ -50,10 +50,12 @@ namespace Utils.Tests
 		}
 
 		[Fact]
-		public void FilterLancZos_KernelNearZeroGivesBlackInsideAndLeavesTheBorder()
+		public void FilterLancZos_KeepsTheRedLevelInsideAndLeavesTheBorder()
 		{
-			Bitmap result = JpegArtifactsFilter.FilterLancZos(Flat(8, Color.White));
-			Assert.Equal(Color.FromArgb(0, 0, 0), result.GetPixel(4, 4));
+			Bitmap result = JpegArtifactsFilter.FilterLancZos(Flat(8, Color.FromArgb(200, 90, 90)));
+			// The weights away from the centre are not exactly zero, and the level is truncated.
+			Assert.InRange(result.GetPixel(4, 4).R, 199, 200);
+			Assert.Equal(0, result.GetPixel(4, 4).G + result.GetPixel(4, 4).B);
 			Assert.Equal(0, result.GetPixel(1, 4).A);
 		}
 
@@ -65,6 +67,11 @@ namespace Utils.Tests
 			h.Add(100);
 			h.Add(0);
 			Assert.Equal(new[] { 1, 0, 0, 1, 0, 0, 0, 0, 0, 1 }, h.Histogram.Take(10));
+
+			// With bins one wide, the minimum still goes to the first bin.
+			HistogramHelper narrow = new HistogramHelper(10, 10, 0);
+			narrow.Add(0);
+			Assert.Equal(1, narrow.Histogram[0]);
 		}
 	}
 }
