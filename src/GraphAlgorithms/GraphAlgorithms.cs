@@ -86,7 +86,7 @@ namespace Utils.GraphAlgorithms
             int k = 0;
 
             // Проходимся по рёбрам и формируем итоговый результат.
-            for (; k < edges.Count - 1; k++)
+            for (; k < edges.Count; k++)
             {
                 int r = k % (edges.Count / 10 + 1);
                 Edge e = (Edge)edges[k];
@@ -290,7 +290,7 @@ namespace Utils.GraphAlgorithms
 
 
             // Проходимся по рёбрам и формируем итоговый результат.
-            for (k = 0; k < edges.Count - 1; k++)
+            for (k = 0; k < edges.Count; k++)
             {
                 Edge e = (Edge)edges[k];
                 FastGraph g2 = (FastGraph)prevSegmentation.Get(e.V2.Point);
@@ -553,14 +553,14 @@ namespace Utils.GraphAlgorithms
                         continue;
                     int n1 = 1;
                     // Мы делаем так, чтобы граф был связным
-                    if ((x - n1) > 0)
+                    if ((x - n1) >= 0)
                         AddEdge(result, pixelData, v1, x - n1, y, vertexArray, image.Size);
-                    if ((y - n1) > 0)
+                    if ((y - n1) >= 0)
                         AddEdge(result, pixelData, v1, x, y - n1, vertexArray, image.Size);
                     
-                    if ((x - n1) > 0 && (y - n1) > 0)
+                    if ((x - n1) >= 0 && (y - n1) >= 0)
                         AddEdge(result, pixelData, v1, x - n1, y - n1, vertexArray, image.Size);
-                    if (x<image.Width - n1&&x>0&& (y - n1) > 0)
+                    if (x<image.Width - n1&&x>=0&& (y - n1) >= 0)
                         AddEdge(result, pixelData, v1, x + n1, y - n1, vertexArray, image.Size);
                 }
             return result;
@@ -825,7 +825,7 @@ namespace Utils.GraphAlgorithms
 
         /// <summary>
         /// Rebuilds the picture from the coefficients on the same basis. The result goes in the red
-        /// channel, green and blue are fixed at 50, and values above 255 are capped.
+        /// channel, green and blue are fixed at 50, and values are clamped to 0..255.
         /// </summary>
         public static void TransformFourierToBitmap(ArrayList koefficients, Bitmap bmp)
         {
@@ -847,6 +847,8 @@ namespace Utils.GraphAlgorithms
                     current = (current) / 50;
                     if (current > 255)
                         current = 255;
+                    if (current < 0)
+                        current = 0;
 
 
                     Color c = Color.FromArgb((int)current, 50, 50);
@@ -899,8 +901,10 @@ namespace Utils.GraphAlgorithms
             first.Neightbours.Remove(first.Neightbours[0]);
             ArrayList conture;
 
+            // No contour is found when the search cannot get round to second; the border stays empty.
+            conture = GetContur(new ArrayList(), first, second);
+            if (conture != null)
             {
-                conture = GetContur(new ArrayList(), first, second);
                 // So now we have contur in conture list we just add them to borders
                 foreach (Vertex ve in conture)
                 {
@@ -945,7 +949,8 @@ namespace Utils.GraphAlgorithms
             // The count is taken before the loop, because every pass removes an edge from source.
             // The source graph ends up with no edges.
             int numOfEdges = source.E.Count;
-
+            // Each vertex of the result points to the vertex list of its tree.
+            Hashtable trees = new Hashtable(ComarerHelper.Comparer);
 
             for (int i = 0; i < numOfEdges; i++)
             {
@@ -959,9 +964,10 @@ namespace Utils.GraphAlgorithms
                 source.E.Remove(min);
                 // Если оно не цикл, то оставляем его, в противном случае удаляем
 
-                // Проверяем нет ли вершины уже в нашем MST
-                if (!result.V.Contains((min.V1)) ||
-                    !result.V.Contains(min.V2))
+                // Проверяем не лежат ли обе вершины уже в одном дереве нашего MST
+                ArrayList tree1 = (ArrayList)trees[min.V1];
+                ArrayList tree2 = (ArrayList)trees[min.V2];
+                if (tree1 == null || tree1 != tree2)
                 {
                     result.E.Add(min, min);
 
@@ -970,6 +976,23 @@ namespace Utils.GraphAlgorithms
                     if (!result.V.Contains(min.V2))
                         result.V.Add(min.V2, min.V2);
 
+                    // The two trees become one.
+                    if (tree1 == null)
+                    {
+                        tree1 = new ArrayList();
+                        tree1.Add(min.V1);
+                        trees[min.V1] = tree1;
+                    }
+                    if (tree2 == null)
+                    {
+                        tree2 = new ArrayList();
+                        tree2.Add(min.V2);
+                    }
+                    foreach (Vertex v in tree2)
+                    {
+                        tree1.Add(v);
+                        trees[v] = tree1;
+                    }
                 }
             }
             return result;

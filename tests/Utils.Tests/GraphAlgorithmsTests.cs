@@ -67,6 +67,15 @@ namespace Utils.Tests
 			Assert.Equal(new[] { 1, 2 }, mst.E.Values.Cast<Edge>().Select(e => e.Weight).OrderBy(w => w));
 			Assert.Equal(3, mst.V.Count);
 			Assert.Empty(g.E);
+
+			// The third edge joins two trees whose vertexes are all in the result already.
+			Graph square = new Graph();
+			Vertex d = V(1, 1);
+			square.AddEdge(new Edge(a, b, 1));
+			square.AddEdge(new Edge(c, d, 2));
+			square.AddEdge(new Edge(b, d, 3));
+			square.AddEdge(new Edge(a, c, 4));
+			Assert.Equal(new[] { 1, 2, 3 }, GA.MinimumSpanningTree_Kruskal(square).E.Values.Cast<Edge>().Select(e => e.Weight).OrderBy(w => w));
 		}
 
 		[Fact]
@@ -106,6 +115,12 @@ namespace Utils.Tests
 				Assert.True(b.Point.X % 3 == 0 || b.Point.Y % 3 == 0);
 				Assert.Equal(Color.FromArgb(b.Point.X * 10, b.Point.Y * 10, 0), b.Color);
 			}
+
+			// The two middle pixels of a line are its border; no way leads round from one to the other.
+			Graph line = new Graph();
+			for (int x = 0; x < 4; x++)
+				line.V.Add(V(x, 0), V(x, 0));
+			Assert.Empty(GA.GetGraphProperties(line, null).BorderElements);
 		}
 
 		[Fact]
@@ -118,6 +133,8 @@ namespace Utils.Tests
 			Bitmap bmp = new Bitmap(2, 2);
 			GA.TransformFourierToBitmap(new ArrayList { 5000.0 }, bmp);
 			Assert.Equal(Color.FromArgb(100, 50, 50), bmp.GetPixel(1, 1));
+			GA.TransformFourierToBitmap(new ArrayList { -5000.0 }, bmp);
+			Assert.Equal(Color.FromArgb(0, 50, 50), bmp.GetPixel(1, 1));
 		}
 
 		[Fact]
