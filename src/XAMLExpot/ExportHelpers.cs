@@ -147,7 +147,9 @@ namespace XAMLExpot
 
 			if (s1 > s2)
 				return -1;
-			else return 1;
+			else if (s1 < s2)
+				return 1;
+			return 0;
         }
 
 		#endregion
@@ -200,7 +202,9 @@ namespace XAMLExpot
 
                 if (path.PointCount != pts.Length)
                     throw new Exception("WTF!");
-                g.FillPath(new SolidBrush(sp.AvgColor), path);
+                using (Brush br = new SolidBrush(sp.AvgColor))
+                    g.FillPath(br, path);
+                path.Dispose();
             }
         }
     }

@@ -61,6 +61,7 @@ namespace Utils.Tests
 			Assert.Equal("600", svg.DocumentElement.GetAttribute("width"));
 			Assert.Equal(4, polygons.Count);
 			ArrayList leaves = ExporterBase.GetSegmentsToExport(root);
+			Assert.Equal(0, new SegmentsComparer().Compare(leaves[1], leaves[1]));
 			for (int i = 0; i < 4; i++)
 			{
 				SegmentProterties sp = (SegmentProterties)((TreeNode)leaves[i]).Tag;
