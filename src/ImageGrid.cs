@@ -146,12 +146,13 @@ public class ImageGrid: System.Windows.Forms.Control
 
   protected void PaintPixels(int x, int y )
   {
-    // A new brush for every pixel on every paint.
+    // A new brush for every pixel on every paint, disposed once the cell is filled.
     Brush br = new SolidBrush( targetImage.GetPixel( x,y ) );
     Rectangle pixelRect = CalcPixelRect( x,y );
     // Shrunk by one pixel so the red grid line stays visible.
     pixelRect.Inflate( -1,-1 );
     localPE.Graphics.FillRectangle( br,pixelRect ); 
+    br.Dispose();
 
   }
 

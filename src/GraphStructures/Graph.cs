@@ -56,7 +56,6 @@ namespace Utils.GraphStructures
       if( !E.Contains( e ) )
       {
         Vertex v1 = (V[ e.V1 ] as Vertex);
-        Vertex v2 = (V[ e.V2 ] as Vertex);
 
         if( v1 == null )
         {
@@ -66,6 +65,9 @@ namespace Utils.GraphStructures
         {
           e.V1 = v1;
         }
+
+        // Looked up after V1 is stored, so two endpoints at one point share one vertex.
+        Vertex v2 = (V[ e.V2 ] as Vertex);
 
         if( v2 == null )
         {

@@ -38,6 +38,7 @@ namespace Utils.Paint
                 g.DrawLine(greenP, new Point(0, i), new Point(maxValue, i));
                 g.DrawLine(greenP, new Point(i, 0), new Point(i, maxValue));
             }
+            greenP.Dispose();
         }
 
         public static void PaintGraphEdges(FastGraph graph, Graphics g)
@@ -60,7 +61,9 @@ namespace Utils.Paint
 
         public static void PaintGraph(FastGraph graph, Graphics g)
         {
-            PaintGraph(graph, g, pens[rnd.Next(170)].Brush);
+            // Pen.Brush hands out a new brush on every call.
+            using (Brush br = pens[rnd.Next(170)].Brush)
+                PaintGraph(graph, g, br);
         }
 
         public static void PaintGraph(FastGraph graph, Graphics g, Brush br)

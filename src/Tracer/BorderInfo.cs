@@ -125,7 +125,7 @@ namespace Utils.Tracer
 
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return p1.GetHashCode() ^ p2.GetHashCode();
 		}
 	}
 }

@@ -14,54 +14,60 @@ namespace Utils.TreeView
         public void FillTree(ImageProperties properties)
         {
             BeginUpdate();
-            System.Collections.Hashtable table = new System.Collections.Hashtable();
-            ImagePropertiesNode parent;
-            ImagePropertiesNode node = null;
-
-            foreach (Utils.FastGraphs.HieraicalStorageItem item in properties.AgregateGraph)
+            try
             {
-                object current = properties.FindInSegments(item.Id);
-                object parentCurrent = properties.FindInSegments(item.ParentId);
+                System.Collections.Hashtable table = new System.Collections.Hashtable();
+                ImagePropertiesNode parent;
+                ImagePropertiesNode node = null;
 
-                if (current == null || parentCurrent == null)
+                foreach (Utils.FastGraphs.HieraicalStorageItem item in properties.AgregateGraph)
                 {
-                    throw new Exception("data corrupted");
+                    object current = properties.FindInSegments(item.Id);
+                    object parentCurrent = properties.FindInSegments(item.ParentId);
+
+                    if (current == null || parentCurrent == null)
+                    {
+                        throw new Exception("data corrupted");
+                    }
+
+                    // Nodes are keyed by the segment object, so repeated ids reuse the same node. A
+                    // child that appears under two parents throws in Nodes.Add.
+                    if (!table.Contains(current))
+                    {
+                        node = new ImagePropertiesNode(current);
+                        node.Text = item.Id;
+                        table.Add(current, node);
+                    }
+                    else
+                    {
+                        node = table[current] as ImagePropertiesNode;
+                    }
+
+                    if (!table.Contains(parentCurrent))
+                    {
+                        parent = new ImagePropertiesNode(parentCurrent);
+                        parent.Text = item.ParentId;
+                        table.Add(parentCurrent, parent);
+                    }
+                    else
+                    {
+                        parent = table[parentCurrent] as ImagePropertiesNode;
+                    }
+
+                    parent.Nodes.Add(node);
                 }
 
-                // Nodes are keyed by the segment object, so repeated ids reuse the same node. A
-                // child that appears under two parents throws in Nodes.Add.
-                if (!table.Contains(current))
+                while (node.Parent != null)
                 {
-                    node = new ImagePropertiesNode(current);
-                    node.Text = item.Id;
-                    table.Add(current, node);
-                }
-                else
-                {
-                    node = table[current] as ImagePropertiesNode;
+                    node = node.Parent as ImagePropertiesNode;
                 }
 
-                if (!table.Contains(parentCurrent))
-                {
-                    parent = new ImagePropertiesNode(parentCurrent);
-                    parent.Text = item.ParentId;
-                    table.Add(parentCurrent, parent);
-                }
-                else
-                {
-                    parent = table[parentCurrent] as ImagePropertiesNode;
-                }
-
-                parent.Nodes.Add(node);
+                Nodes.Add(node);
             }
-
-            while (node.Parent != null)
+            finally
             {
-                node = node.Parent as ImagePropertiesNode;
+                EndUpdate();
             }
-
-            Nodes.Add(node);
-            EndUpdate();
         }
     }
 }
