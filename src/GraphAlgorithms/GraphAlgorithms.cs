@@ -965,9 +965,9 @@ namespace Utils.GraphAlgorithms
                 // Если оно не цикл, то оставляем его, в противном случае удаляем
 
                 // Проверяем не лежат ли обе вершины уже в одном дереве нашего MST
-                ArrayList tree1 = (ArrayList)trees[min.V1];
-                ArrayList tree2 = (ArrayList)trees[min.V2];
-                if (tree1 == null || tree1 != tree2)
+                ArrayList tree1 = (ArrayList)trees[min.V1] ?? new ArrayList(new Vertex[] { min.V1 });
+                ArrayList tree2 = (ArrayList)trees[min.V2] ?? new ArrayList(new Vertex[] { min.V2 });
+                if (tree1 != tree2)
                 {
                     result.E.Add(min, min);
 
@@ -977,17 +977,7 @@ namespace Utils.GraphAlgorithms
                         result.V.Add(min.V2, min.V2);
 
                     // The two trees become one.
-                    if (tree1 == null)
-                    {
-                        tree1 = new ArrayList();
-                        tree1.Add(min.V1);
-                        trees[min.V1] = tree1;
-                    }
-                    if (tree2 == null)
-                    {
-                        tree2 = new ArrayList();
-                        tree2.Add(min.V2);
-                    }
+                    trees[min.V1] = tree1;
                     foreach (Vertex v in tree2)
                     {
                         tree1.Add(v);
