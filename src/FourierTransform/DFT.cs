@@ -69,11 +69,11 @@ namespace Utils.FourierTransform
 						for (int l = 0; l < N; l++)
 						{
 							k3 = k1 * k + k2 * l;
-							double cosv = Math.Sin(k3);
-							double sinv = Math.Cos(k3);
+							double sinv = Math.Sin(k3);
+							double cosv = Math.Cos(k3);
 
-							output[i, j, 0] += input[k, l, 0] * sinv - input[k, l, 1] * cosv;
-							output[i, j, 1] += input[k, l, 0] * cosv + input[k, l, 1] * sinv;
+							output[i, j, 0] += input[k, l, 0] * cosv - input[k, l, 1] * sinv;
+							output[i, j, 1] += input[k, l, 0] * sinv + input[k, l, 1] * cosv;
 						}
 					}
 					if (dirrection < 0)
