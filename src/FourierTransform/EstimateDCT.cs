@@ -37,14 +37,14 @@ namespace Utils.FourierTransform
             {
                 // Sums and differences of mirrored pairs (0,7), (1,6), (2,5), (3,4) split each row
                 // into even and odd halves.
-                tmp0 = data[(int)(0 + dataOffset)] + data[(int)(7 + dataOffset)];
-                tmp7 = data[(int)(0 + dataOffset)] - data[(int)(7 + dataOffset)];
-                tmp1 = data[(int)(1 + dataOffset)] + data[(int)(6 + dataOffset)];
-                tmp6 = data[(int)(1 + dataOffset)] - data[(int)(6 + dataOffset)];
-                tmp2 = data[(int)(2 + dataOffset)] + data[(int)(5 + dataOffset)];
-                tmp5 = data[(int)(2 + dataOffset)] - data[(int)(5 + dataOffset)];
-                tmp3 = data[(int)(3 + dataOffset)] + data[(int)(4 + dataOffset)];
-                tmp4 = data[(int)(3 + dataOffset)] - data[(int)(4 + dataOffset)];
+                tmp0 = data[0 + dataOffset] + data[7 + dataOffset];
+                tmp7 = data[0 + dataOffset] - data[7 + dataOffset];
+                tmp1 = data[1 + dataOffset] + data[6 + dataOffset];
+                tmp6 = data[1 + dataOffset] - data[6 + dataOffset];
+                tmp2 = data[2 + dataOffset] + data[5 + dataOffset];
+                tmp5 = data[2 + dataOffset] - data[5 + dataOffset];
+                tmp3 = data[3 + dataOffset] + data[4 + dataOffset];
+                tmp4 = data[3 + dataOffset] - data[4 + dataOffset];
 
                 // Even part
 
@@ -52,13 +52,13 @@ namespace Utils.FourierTransform
                 itmp12 = tmp0 - tmp3;
                 z5 = tmp1 + tmp2;
                 z10 = tmp1 - tmp2;
-                data[(int)(0 + dataOffset)] = itmp11 + z5;
-                data[(int)(4 + dataOffset)] = itmp11 - z5;
+                data[0 + dataOffset] = itmp11 + z5;
+                data[4 + dataOffset] = itmp11 - z5;
 
                 // 0.7071068 is cos(π/4).
                 z11 = (z10 + itmp12) * 0.7071068F; //    /* c4 */
-                data[(int)(2 + dataOffset)] = itmp12 + z11;
-                data[(int)(6 + dataOffset)] = itmp12 - z11;
+                data[2 + dataOffset] = itmp12 + z11;
+                data[6 + dataOffset] = itmp12 - z11;
 
                 // Odd part 
 
@@ -75,26 +75,26 @@ namespace Utils.FourierTransform
                 arg2 = tmp7 + arg1;
                 arg3 = tmp7 - arg1;
 
-                data[(int)(5 + dataOffset)] = arg3 + itmp2;
-                data[(int)(3 + dataOffset)] = arg3 - itmp2;
-                data[(int)(1 + dataOffset)] = arg2 + arg0;
-                data[(int)(7 + dataOffset)] = arg2 - arg0;
-                dataOffset += (8); //advance pointer to next row
+                data[5 + dataOffset] = arg3 + itmp2;
+                data[3 + dataOffset] = arg3 - itmp2;
+                data[1 + dataOffset] = arg2 + arg0;
+                data[7 + dataOffset] = arg2 - arg0;
+                dataOffset += blockSize; //advance pointer to next row
             }
 
             // Process columns 
             dataOffset = 0;
 
-            for (int i = (8 - 1); i >= 0; i--)
+            for (int i = (blockSize - 1); i >= 0; i--)
             {
-                tmp0 = data[(int)(dataOffset)] + data[(int)((8 * 7) + dataOffset)];
-                tmp7 = data[(int)(dataOffset)] - data[(int)((8 * 7) + dataOffset)];
-                tmp1 = data[(int)(8 + dataOffset)] + data[(int)((8 * 6) + dataOffset)];
-                tmp6 = data[(int)(8 + dataOffset)] - data[(int)((8 * 6) + dataOffset)];
-                tmp2 = data[(int)((8 * 2) + dataOffset)] + data[(int)((8 * 5) + dataOffset)];
-                tmp5 = data[(int)((8 * 2) + dataOffset)] - data[(int)((8 * 5) + dataOffset)];
-                tmp3 = data[(int)((8 * 3) + dataOffset)] + data[(int)((8 * 4) + dataOffset)];
-                tmp4 = data[(int)((8 * 3) + dataOffset)] - data[(int)((8 * 4) + dataOffset)];
+                tmp0 = data[dataOffset] + data[(blockSize * 7) + dataOffset];
+                tmp7 = data[dataOffset] - data[(blockSize * 7) + dataOffset];
+                tmp1 = data[blockSize + dataOffset] + data[(blockSize * 6) + dataOffset];
+                tmp6 = data[blockSize + dataOffset] - data[(blockSize * 6) + dataOffset];
+                tmp2 = data[(blockSize * 2) + dataOffset] + data[(blockSize * 5) + dataOffset];
+                tmp5 = data[(blockSize * 2) + dataOffset] - data[(blockSize * 5) + dataOffset];
+                tmp3 = data[(blockSize * 3) + dataOffset] + data[(blockSize * 4) + dataOffset];
+                tmp4 = data[(blockSize * 3) + dataOffset] - data[(blockSize * 4) + dataOffset];
 
                 // Even part
 
@@ -103,11 +103,11 @@ namespace Utils.FourierTransform
 
                 z5 = tmp1 + tmp2;
                 z10 = tmp1 - tmp2;
-                data[(int)(dataOffset)] = itmp11 + z5;
-                data[(int)((8 * 4) + dataOffset)] = itmp11 - z5;
+                data[dataOffset] = itmp11 + z5;
+                data[(blockSize * 4) + dataOffset] = itmp11 - z5;
                 z11 = (z10 + itmp12) * 0.7071068F;
-                data[(int)((8 * 2) + dataOffset)] = itmp12 + z11;
-                data[(int)((8 * 6) + dataOffset)] = itmp12 - z11;
+                data[(blockSize * 2) + dataOffset] = itmp12 + z11;
+                data[(blockSize * 6) + dataOffset] = itmp12 - z11;
 
                 // Odd part 
                 z13 = tmp4 + tmp5;
@@ -120,10 +120,10 @@ namespace Utils.FourierTransform
                 arg1 = z10 * 0.7071068F;
                 arg2 = tmp7 + arg1;
                 arg3 = tmp7 - arg1;
-                data[(int)((8 * 5) + dataOffset)] = arg3 + itmp2;
-                data[(int)((8 * 3) + dataOffset)] = arg3 - itmp2;
-                data[(int)(8 + dataOffset)] = arg2 + arg0;
-                data[(int)((8 * 7) + dataOffset)] = arg2 - arg0;
+                data[(blockSize * 5) + dataOffset] = arg3 + itmp2;
+                data[(blockSize * 3) + dataOffset] = arg3 - itmp2;
+                data[blockSize + dataOffset] = arg2 + arg0;
+                data[(blockSize * 7) + dataOffset] = arg2 - arg0;
                 dataOffset++; //advance pointer to next column
 
             }
