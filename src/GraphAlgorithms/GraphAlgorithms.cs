@@ -83,18 +83,15 @@ namespace Utils.GraphAlgorithms
             // meaning identical colours. The first positive weight moves to stage 1.
             int treshValue = 0;
             int edgeClTreshold = 0;
-            int k = 0;
 
             // Проходимся по рёбрам и формируем итоговый результат.
-            for (; k < edges.Count; k++)
+            for (int k = 0; k < edges.Count; k++)
             {
-                int r = k % (edges.Count / 10 + 1);
                 Edge e = (Edge)edges[k];
-                FastGraph g1;
 
                 // Выясняем в какие сегментации входят вершины
                 FastGraph g2 = (FastGraph)prevClusterization.Get(e.V2.Point);
-                g1 = (FastGraph)prevClusterization.Get(e.V1.Point);
+                FastGraph g1 = (FastGraph)prevClusterization.Get(e.V1.Point);
 
                 // Если вес данного ребра достаточно большой, то выполняем ряд действий.
                 // Это позволяет объединять маленькие сегменты 
@@ -130,21 +127,18 @@ namespace Utils.GraphAlgorithms
         /// </summary>
         public static void CheckClusters()
         {
-            FastGraph g;
-            bool flag;
-            foreach (FastGraph g2 in tempClusters)
+            foreach (FastGraph g in tempClusters)
             {
-                g = g2;
-                flag = false;
-                foreach (FastGraph g3 in tempClusters)
+                bool contained = false;
+                foreach (FastGraph other in tempClusters)
                 {
-                    if (g3.Contains(g))
+                    if (other.Contains(g))
                     {
-                        flag = true;
+                        contained = true;
                         break;
                     }
                 }
-                if (!flag)
+                if (!contained)
                     clusters.Add(g);
             }
         }
@@ -153,7 +147,7 @@ namespace Utils.GraphAlgorithms
         /// Stage 0 uses the segmentation rule. Later stages accept an edge only if its weight is at
         /// most the current threshold and it joins two different, non-null graphs.
         /// </summary>
-        public static bool CanMergeClusterization(Edge e, FastGraph g1, FastGraph g2, int trash, int stage)
+        public static bool CanMergeClusterization(Edge e, FastGraph g1, FastGraph g2, int threshold, int stage)
         {
             if (stage == 0)
                 return CanMerge(e, g1, g2);
@@ -172,7 +166,7 @@ namespace Utils.GraphAlgorithms
             if (g1 == g2)
                 return false;
 
-            if (e.Weight <= trash || e.Weight <= trash)
+            if (e.Weight <= threshold)
                 return true;
 
             return false;
@@ -238,11 +232,11 @@ namespace Utils.GraphAlgorithms
             g.ChildGraphs.Add(g2);
             g.TreshValue = clusterizationStage;
             g.ID = (counter++).ToString();
-            ArrayList alll = new ArrayList();
+            ArrayList allChildren = new ArrayList();
             // Every pixel in the whole subtree is pointed at the new node, so later lookups return
             // the top of the hierarchy.
-            g.GetFlatChildrenList(alll);
-            foreach (FastGraph gg in alll)
+            g.GetFlatChildrenList(allChildren);
+            foreach (FastGraph gg in allChildren)
             {
                 foreach (Vertex v in gg.FV)
                     prevsegmentation.Set(v.Point, g);
@@ -285,12 +279,8 @@ namespace Utils.GraphAlgorithms
 
         public static ICollection GetSegmentationCore(GraphStoreHelper prevSegmentation, ArrayList edges)
         {
-            int k;
-
-
-
             // Проходимся по рёбрам и формируем итоговый результат.
-            for (k = 0; k < edges.Count; k++)
+            for (int k = 0; k < edges.Count; k++)
             {
                 Edge e = (Edge)edges[k];
                 FastGraph g2 = (FastGraph)prevSegmentation.Get(e.V2.Point);
@@ -490,8 +480,6 @@ namespace Utils.GraphAlgorithms
             // создаём граф
             FastGraph result = new FastGraph(image.Width * image.Height);
             vertexArray = new Vertex[image.Width, image.Height];
-            // задаём размер картинки по ширине и длине
-            Rectangle xyLimits = new Rectangle(0, 0, image.Width, image.Height);
             // байт зашит для картинки 3 байта на пиксел
             int bitmapData = image.Width * image.Height * 3;
             byte[] pixelData = new byte[bitmapData];
@@ -597,7 +585,6 @@ namespace Utils.GraphAlgorithms
             FastGraph result = new FastGraph(image.Width * image.Height);
             Vertex[,] vertexArray = new Vertex[image.Width, image.Height];
 
-            Rectangle xyLimits = new Rectangle(0, 0, image.Width, image.Height);
             byte[] pixelData = CreateImageByteArray(image);
 
             // Построение вершин
@@ -791,34 +778,33 @@ namespace Utils.GraphAlgorithms
         /// Computes k cosine coefficients over a 10000 by 10000 grid. Each vertex adds 100 times
         /// the product of the same-frequency cosines of its X and Y.
         /// </summary>
-        public static ArrayList TransformBorderToFourier(ArrayList vortexes, int k)
+        public static ArrayList TransformBorderToFourier(ArrayList vertexes, int k)
         {
             ArrayList result = new ArrayList();
             double current;
-            double ali;
+            double alpha;
 
             int size = 10000;
             for (int i = 0; i < k; i++)
             {
                 current = 0;
-                ali = 0;
                 if (i == 0)
                 {
                     // At i = 0 every cosine is 1. The coefficient becomes 0.01 times 100 times the
                     // vertex count, which equals the vertex count.
-                    ali = Math.Sqrt(1.0 / size);
+                    alpha = Math.Sqrt(1.0 / size);
                 }
                 else
                 {
-                    ali = Math.Sqrt(2.0 / size);
+                    alpha = Math.Sqrt(2.0 / size);
                 }
-                foreach (Vertex v in vortexes)
+                foreach (Vertex v in vertexes)
                 {
                     current +=
                         100 * Math.Cos((Math.PI * (2.0 * v.Point.X + 1.0) * i) / (2.0 * size)) *
                         Math.Cos((Math.PI * (2.0 * v.Point.Y + 1.0) * i) / (2.0 * size));
                 }
-                result.Add(ali * current);
+                result.Add(alpha * current);
             }
             return result;
         }
@@ -830,7 +816,7 @@ namespace Utils.GraphAlgorithms
         public static void TransformFourierToBitmap(ArrayList koefficients, Bitmap bmp)
         {
             double current;
-            int k = 10000;
+            int size = 10000;
 
             for (int j = 0; j < bmp.Width; j++)
             {
@@ -840,7 +826,7 @@ namespace Utils.GraphAlgorithms
                     for (int k1 = 0; k1 < koefficients.Count; k1++)
                     {
                         current += ((double)koefficients[k1])
-                        * Math.Cos((Math.PI * (2.0 * j + 1.0) * k1) / (2.0 * k)) * Math.Cos((Math.PI * (2.0 * i + 1.0) * k1) / (2.0 * k));
+                        * Math.Cos((Math.PI * (2.0 * j + 1.0) * k1) / (2.0 * size)) * Math.Cos((Math.PI * (2.0 * i + 1.0) * k1) / (2.0 * size));
                     }
                     // For example, with only coefficient 0 set to 5000, every pixel gets 5000 / 50
                     // = 100.
@@ -886,7 +872,6 @@ namespace Utils.GraphAlgorithms
             if (borderVertexes.Count == 0)
                 return null;
 
-            Vertex ee = (Vertex)borderVertexes[0];
             BorderElement border;
             // We have a list of verteces to build contur for.
             // We begin from first one
@@ -899,10 +884,9 @@ namespace Utils.GraphAlgorithms
             // Dropping the direct link makes the search reach second by going around the border
             // rather than in one step.
             first.Neightbours.Remove(first.Neightbours[0]);
-            ArrayList conture;
 
             // No contour is found when the search cannot get round to second; the border stays empty.
-            conture = GetContur(new ArrayList(), first, second);
+            ArrayList conture = GetContur(new ArrayList(), first, second);
             if (conture != null)
             {
                 // So now we have contur in conture list we just add them to borders
@@ -950,7 +934,7 @@ namespace Utils.GraphAlgorithms
             // The source graph ends up with no edges.
             int numOfEdges = source.E.Count;
             // Each vertex of the result points to the vertex list of its tree.
-            Hashtable trees = new Hashtable(ComarerHelper.Comparer);
+            Hashtable trees = new Hashtable(ComparerHelper.Comparer);
 
             for (int i = 0; i < numOfEdges; i++)
             {

@@ -94,7 +94,7 @@ namespace Utils.GraphStructures
     Point empty = new Point(-1,-1);
   }
 
-  internal static class ComarerHelper
+  internal static class ComparerHelper
   {
     static IEqualityComparer comparer;
 
