@@ -179,33 +179,32 @@ namespace ImageFiltering
                 for (int k = 2; k < source.Height - 2; k++)
                 {
                     Color c;
-                    double newB = 0;
+                    double newR = 0;
                     for (int i = -2; i < 3; i++)
                     {
                         for (int m = -2; m < 3; m++)
                         {
-                            Color source_c = source.GetPixel(j + i, k + m);
+                            Color sourceColor = source.GetPixel(j + i, k + m);
 
                             // Only the red channel is filtered, and the output has zero green and
                             // blue.
-                            double NewBx = (source_c.R) * masks[i + 2, m + 2];
-                            newB += NewBx;
+                            newR += sourceColor.R * masks[i + 2, m + 2];
                         }
                     }
-                    newB /= masksSum;
+                    newR /= masksSum;
 
-                    if (newB < 0)
+                    if (newR < 0)
                     {
-                        newB = 0;
+                        newR = 0;
                     }
 
-                    if (newB > 255)
+                    if (newR > 255)
                     {
-                        newB = 255;
+                        newR = 255;
                     }
 
 
-                    c = Color.FromArgb((int)newB, 0, 0);
+                    c = Color.FromArgb((int)newR, 0, 0);
 
                     result.SetPixel(j, k, c);
                 }
@@ -225,8 +224,8 @@ namespace ImageFiltering
             int nx = w;
             int ny = h;
 
-            var flCube = new Complex[w, h];
-            var spectraFilteredCube = new Complex[nx, ny];
+            Complex[,] flCube;
+            Complex[,] spectraFilteredCube;
 
             // получают матрицу Фурье и сунули их в результирующие массивы
 
@@ -279,7 +278,7 @@ namespace ImageFiltering
             int ny = h;
 
             // задали - две матрицы
-            var flCube = new Complex[w, h];
+            Complex[,] flCube;
             Complex[,] spectraCube;
 
             flCube = ImageToDoubleMatrix(w, h, source, 0, centrize);
