@@ -17,7 +17,7 @@ public class ImageGrid: System.Windows.Forms.Control
   bool paintPixelsCore = true;
   bool processOnlyDirrectNeightboursCore = false;
   bool paintGraphCore = false;
-  bool paintGraphWeithtsCore = false;
+  bool paintGraphWeightsCore = false;
 
   System.Windows.Forms.PaintEventArgs localPE;
 
@@ -77,8 +77,8 @@ public class ImageGrid: System.Windows.Forms.Control
 
   public bool EnablePaintGraphWeigths
   {
-    get{return paintGraphWeithtsCore;}
-    set{paintGraphWeithtsCore = value;Invalidate();}
+    get{return paintGraphWeightsCore;}
+    set{paintGraphWeightsCore = value;Invalidate();}
   }
 
   public bool ProcessOnlyDirrectNeightbours

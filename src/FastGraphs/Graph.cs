@@ -54,10 +54,10 @@ namespace Utils.FastGraphs
         /// Image conversion is handed to ImageGraphCreator, and progress is reported through the
         /// delegate.
         /// </summary>
-        public static Graph FromImage(Bitmap bmp, ProgressDelegate progeressDelegate)
+        public static Graph FromImage(Bitmap bmp, ProgressDelegate progressDelegate)
         {
             ImageGraphCreator creator = new ImageGraphCreator(); 
-            return creator.CreateGraphFromImage(bmp, progeressDelegate);
+            return creator.CreateGraphFromImage(bmp, progressDelegate);
         }
     }
 

@@ -71,9 +71,8 @@ namespace Utils.FastGraphs
 
       HieraicalStorageItem par = FindInAgregateGraph( ID );
 
-      // Both checks test the same empty value, so the loop ends when a parent is empty or has no
-      // row of its own.
-      while( par != null && (par.ParentId != string.Empty || par.ParentId != "") )
+      // The loop ends when a parent is empty or has no row of its own.
+      while( par != null && par.ParentId != string.Empty )
       {
         // temporaryID trails ID by one step, which gives the one level below the top.
         temporaryID = ID;

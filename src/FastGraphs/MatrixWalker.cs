@@ -10,7 +10,7 @@ namespace Utils.FastGraphs
 	public class MatrixWalker
 	{
 		private Size sizeCore;
-		private ProgressDelegate progeressDelegateCore;
+		private ProgressDelegate progressDelegateCore;
 
 		/// <summary>
 		/// Constructor, initializes the walker without progress notification.
@@ -25,11 +25,11 @@ namespace Utils.FastGraphs
 		/// Constructor, initializes all necessary fields.
 		/// </summary>
 		/// <param name="size"></param>
-		/// <param name="progeressDelegate"></param>
-		public MatrixWalker(Size size, ProgressDelegate progeressDelegate)
+		/// <param name="progressDelegate"></param>
+		public MatrixWalker(Size size, ProgressDelegate progressDelegate)
 		{
 			sizeCore = size;
-			progeressDelegateCore = progeressDelegate;
+			progressDelegateCore = progressDelegate;
 		}
 
 		/// <summary>
@@ -47,8 +47,8 @@ namespace Utils.FastGraphs
 			{
 				for (int y = 0; y < sizeCore.Height; y++)
 					representor(x, y);
-				if (progeressDelegateCore != null)
-					progeressDelegateCore(x * 100 / sizeCore.Width);
+				if (progressDelegateCore != null)
+					progressDelegateCore(x * 100 / sizeCore.Width);
 			}
 		}
 	}
@@ -75,9 +75,9 @@ namespace Utils.FastGraphs
 		/// Creates the graph from the <see cref="Bitmap"/> image.
 		/// </summary>
 		/// <param name="bmp"></param>
-		/// <param name="progeressDelegate"></param>
+		/// <param name="progressDelegate"></param>
 		/// <returns></returns>
-		public Graph CreateGraphFromImage(Bitmap bmp, ProgressDelegate progeressDelegate)
+		public Graph CreateGraphFromImage(Bitmap bmp, ProgressDelegate progressDelegate)
 		{
 			// These fields are overwritten on every call and read by the walker callbacks, so one
 			// instance must build only one graph at a time.
@@ -86,7 +86,7 @@ namespace Utils.FastGraphs
 			bitmapRect = new Rectangle(Point.Empty, bitmapCore.Size);
 			// Two full passes are needed. EdgesCreator reads the colour of the neighbour vertex,
 			// and in column order that vertex may not exist yet during a single pass.
-			MatrixWalker walker = new MatrixWalker(bmp.Size, progeressDelegate);
+			MatrixWalker walker = new MatrixWalker(bmp.Size, progressDelegate);
 
 			//first create all vertexes
 			walker.Walk(new MatrixWalkerDelegate(VertexesCreator));

@@ -7,11 +7,11 @@ namespace Utils.FastGraphs
 
     public int MinimumSegmentSize
     {
-      get { return minimunSegmentSize; }
-      set { minimunSegmentSize = value; }
+      get { return minimumSegmentSize; }
+      set { minimumSegmentSize = value; }
     }
 
-    private int minimunSegmentSize = 60;
+    private int minimumSegmentSize = 60;
     private int minSegmentColorDifferenceCore = 60;
 
     public int MinSegmentColorDifference
@@ -24,16 +24,16 @@ namespace Utils.FastGraphs
     /// Builds the pixel graph, merges it into segments, then flattens the merge record into
     /// parent/child rows.
     /// </summary>
-    public ImageProperties Extract( System.Drawing.Bitmap bmp, ProgressDelegate progeressDelegate )
+    public ImageProperties Extract( System.Drawing.Bitmap bmp, ProgressDelegate progressDelegate )
     {
       ImageProperties ret = new ImageProperties();
       //step1 - agregate image
-      Graph gr = Graph.FromImage( bmp, progeressDelegate );
+      Graph gr = Graph.FromImage( bmp, progressDelegate );
       // The 1000 is passed to the aggregator unchanged; its meaning lies in SegmentsAgregator.
       SegmentsAgregator graphAgregator = new SegmentsAgregator( gr, 1000 );
       graphAgregator.MinSegmentSize = MinimumSegmentSize;
       graphAgregator.MinSegmentColorDifference = MinSegmentColorDifference;
-      graphAgregator.DoAgregation( progeressDelegate );
+      graphAgregator.DoAgregation( progressDelegate );
 
       ret.Segments.AddRange( graphAgregator.segments.Values );
 

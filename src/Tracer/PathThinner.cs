@@ -36,7 +36,7 @@ namespace Utils.Tracer
             }
 
             //calculating line
-            double aa, bb, cc, a, b, c;
+            double aa, bb, cc, a, b;
 
             a = (l2.Y - l1.Y) / ((double)l2.X - l1.X);
             b = l1.Y - (a * l1.X);

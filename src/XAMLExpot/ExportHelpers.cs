@@ -96,15 +96,15 @@ namespace XAMLExpot
 		/// </summary>
         public ArrayList list = new ArrayList();
 
-		private bool cllectEndNodes = true;
+		private bool collectEndNodes = true;
 
 		/// <summary>
 		/// Gets or sets a value indicating that we should collect end nodes.
 		/// </summary>
 		public bool CollectEndNodes
 		{
-			get { return cllectEndNodes; }
-			set { cllectEndNodes = value; }
+			get { return collectEndNodes; }
+			set { collectEndNodes = value; }
 		}
 
         public override void DoVisit(TreeNode node)
@@ -280,8 +280,7 @@ namespace XAMLExpot
 			{
 				TreeNode t = list[i] as TreeNode;
 				SegmentProterties sp = t.Tag as SegmentProterties;
-				string ptsString = string.Empty;
-				ptsString = GetPointsString(sp);
+				string ptsString = GetPointsString(sp);
 
 				// An empty points string means the segment has no border path, and no element is
 				// written for it.
